@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class StringHelper
+{
+    public static string coinSpriteRichText = "<sprite=\"coins\" index=0>";
+}
