@@ -45,7 +45,7 @@ public class AdManager : MonoBehaviour
 
         switch (adType)
         {
-            case AdType.ReviveAd:
+            case AdType.ReviveAds:
                 unityAdType = reviveAds;
                 break;
 

@@ -6,7 +6,7 @@ using DG.Tweening;
 /// UpdateEnemy moves it each frame.
 /// </summary>
 public abstract class EnemyScript : MonoBehaviour {
-    public Collider2D myCollider;
+    public CircleCollider2D myCollider;
     public SpriteRenderer mySpriteRenderer;
     public Transform ringTransform;
     public float ringInitSize;

@@ -11,7 +11,7 @@ public abstract class UIPanel : MonoBehaviour
 {
     protected Sequence _seq;
 
-    public void OpenPanel(Action callback)
+    public void OpenPanel(Action callback = null)
     {
         gameObject.SetActive(true);
 
@@ -24,7 +24,7 @@ public abstract class UIPanel : MonoBehaviour
         StartCoroutine(OpenPanelRoutine(callback));
     }
 
-    public void ClosePanel(Action callback)
+    public void ClosePanel(Action callback = null)
     {
         if (_seq == null)
             _seq = DOTween.Sequence();

@@ -1,0 +1,34 @@
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// One credits entry: the title line, then one line per name.
+/// </summary>
+public class CreditItem : MonoBehaviour
+{
+    [Header("UI Elements")]
+    public TextMeshProUGUI creditText;
+
+    private RectTransform _rect;
+    public RectTransform rectTransform
+    {
+        get
+        {
+            if (_rect == null)
+            {
+                _rect = GetComponent<RectTransform>();
+            }
+            return _rect;
+        }
+    }
+
+    public float GetPreferredHeight
+    {
+        get { return creditText.preferredHeight; }
+    }
+
+    public void InitCredits(CreditData data)
+    {
+        creditText.text = "<color=yellow>" + data.creditTitle + "</color>\n" + string.Join("\n", data.creditNames);
+    }
+}

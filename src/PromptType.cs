@@ -1,0 +1,6 @@
+public enum PromptType
+{
+    INFO,
+    COMFIRMATION,
+    PROMPT,
+}
