@@ -74,7 +74,7 @@ public class AggresiveTutorialEnemy : EnemyScript
         Vector3 localPos = CameraManager.instance.GetWorldPosFromViewport(.5f, .8f);
         localPos.z = 0;
         transform.position = localPos;
-        _rigidBody.velocity = Vector2.zero;
+        myRigidBody.velocity = Vector2.zero;
         myCollider.enabled = true;
         _dir = (PlayerManager.instance.player.transform.position - transform.position).normalized;
     }

@@ -376,7 +376,7 @@ public class CharacterPanel : UIPanel
     void OnClickNextCharButton()
     {
         nextCharButtonRect.DOPunchAnchorPos(Vector2.right * 15f, 0.15f, 1, 1f);
-        CharacterData charData = CharacterManager.instance.GetPrevOwnedCharData();
+        CharacterData charData = CharacterManager.instance.GetNextOwnedCharData();
         ShowCharItem(charData);
     }
 

@@ -69,7 +69,7 @@ public class SocialManager : MonoBehaviour, ISaveGameHandlers {
                 // After signing in, achievements are rechecked and the stored high score is
                 // resubmitted, so progress made while signed out still reaches the service.
                 AchievementManager.instance.ForceRecheckAchievement();
-                SubmitNewHighscore(PlayerManager.instance.highScore, "LEADERBOARD_ID_PLACEHOLDER");
+                SubmitNewHighscore(PlayerManager.instance.highScore, "YOUR_LEADERBOARD_ID");
             }
 
             // The callback gets the sign-in result after the manager state above has been updated.
