@@ -243,6 +243,7 @@ public class LevelManager : MonoBehaviour
          PlayerManager.instance.KillPlayer();
          EnemyManager.instance.StopSpawn();
          gameState = GameState.GAME_OVER;
+         UIManager.instance.curUIState = UIState.GAME_OVER;
 
          UIManager.instance.ingamePanel.ClosePanel();
 

@@ -808,6 +808,36 @@ namespace UnityEngine
                     SendCollision(a, b, vb - va);
                     SendCollision(b, a, va - vb);
                 }
+            foreach (var rb in bodies)
+                if (!rb.isKinematic && rb.GetComponent<CircleCollider2D>() is CircleCollider2D circle && circle.isActiveAndEnabled)
+                    foreach (var box in colliders.OfType<BoxCollider2D>().ToList())
+                        if (box.isActiveAndEnabled && !box.isTrigger && box.attachedRigidbody == null) KeepOutside(rb, circle, box);
+        }
+
+        /// <summary>Contacts are solid: a moving circle is kept outside a static box, with its speed into it removed.</summary>
+        static void KeepOutside(Rigidbody2D rb, CircleCollider2D circle, BoxCollider2D box)
+        {
+            Vector2 c = circle.Center, b = box.Center, h = box.HalfExtents, d = c - b;
+            float r = circle.WorldRadius;
+            var closest = new Vector2(Mathf.Clamp(d.x, -h.x, h.x), Mathf.Clamp(d.y, -h.y, h.y));
+            Vector2 n;
+            float depth;
+            if (closest == d)
+            {
+                bool alongX = h.x - Math.Abs(d.x) < h.y - Math.Abs(d.y);
+                n = alongX ? new Vector2(Math.Sign(d.x) == 0 ? 1 : Math.Sign(d.x), 0) : new Vector2(0, Math.Sign(d.y) == 0 ? 1 : Math.Sign(d.y));
+                depth = (alongX ? h.x - Math.Abs(d.x) : h.y - Math.Abs(d.y)) + r;
+            }
+            else
+            {
+                Vector2 away = d - closest;
+                if (away.magnitude >= r) return;
+                n = away.normalized;
+                depth = r - away.magnitude;
+            }
+            rb.transform.position += (Vector3)(n * depth);
+            float into = rb.velocity.x * n.x + rb.velocity.y * n.y;
+            if (into < 0) rb.velocity -= n * into;
         }
 
         static void SendCollision(Collider2D self, Collider2D other, Vector2 relative)

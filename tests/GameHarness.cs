@@ -35,6 +35,27 @@ public sealed class GameHarness
         return game;
     }
 
+    /// <summary>Launches on a save whose tutorial is done (the other parts start as a new game).</summary>
+    public static GameHarness AtMainMenuTutorialDone(int seed = 1)
+    {
+        string dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataPath);
+        File.WriteAllText(Path.Combine(dataPath, "SaveGame.json"), "{\"_Version_\":\"0\",\"_Tutorial_\":\"{\\\"completedTutorial\\\":true}\"}");
+        return AtMainMenu(dataPath, seed);
+    }
+
+    /// <summary>Waits until a spawned enemy has turned hostile and returns it.</summary>
+    public EnemyScript WaitForActiveEnemy()
+    {
+        for (int i = 0; i < 100; i++)
+        {
+            EnemyScript enemy = EnemyManager.instance.GetEnemies(50).FirstOrDefault(e => e.isActive);
+            if (enemy != null) return enemy;
+            Wait(0.1f);
+        }
+        throw new Xunit.Sdk.XunitException("no enemy turned hostile");
+    }
+
     public void Wait(float seconds)
     {
         for (int i = 0; i < Math.Round(seconds / FrameTime); i++) Engine.Step(FrameTime);
@@ -53,12 +74,23 @@ public sealed class GameHarness
         Wait(FrameTime);
     }
 
+    /// <summary>Clicks the active button whose object path ends with the given name, as the host does.</summary>
     public void Click(string name)
     {
-        Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name);
+        Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => PathOf(b.transform).EndsWith(name));
         Assert.True(button != null, "no active button " + name);
         button.Tap();
         Wait(FrameTime);
+    }
+
+    static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+
+    /// <summary>Puts the first hostile enemy on the ball in mid-screen and lets the round end.</summary>
+    public void Die()
+    {
+        EnemyScript hostile = WaitForActiveEnemy();
+        PlayerManager.instance.player.transform.position = hostile.transform.position = Vector3.zero;
+        Wait(2f);
     }
 
     /// <summary>Plays through the first-run tutorial with the taps and panel clicks it asks for.</summary>
