@@ -462,7 +462,7 @@ namespace UnityEngine
         public bool useWorldSpace = true;
         public Color startColor = Color.white, endColor = Color.white;
         public float startWidth = 1, endWidth = 1;
-        Vector3[] _positions = new Vector3[0];
+        Vector3[] _positions = new Vector3[2];
         Material _material;
         public int positionCount { get => _positions.Length; set => Array.Resize(ref _positions, value); }
         public void SetPosition(int index, Vector3 position) => _positions[index] = position;

@@ -111,6 +111,30 @@ public sealed class GameHarness
         Assert.True(TutorialManager.instance.completedAllTutorial);
     }
 
+    /// <summary>Eats enemies that have not turned hostile yet until the charges reach the count.</summary>
+    public void ChargeTo(int charges)
+    {
+        while (PowerUpManager.instance.curCharges < charges) EatRingEnemy();
+    }
+
+    /// <summary>Waits for an enemy whose ring has not closed and puts the ball on it.</summary>
+    public void EatRingEnemy()
+    {
+        for (int i = 0; i < 100; i++)
+        {
+            EnemyScript enemy = EnemyManager.instance.GetEnemies(50).FirstOrDefault(e => !e.isActive);
+            if (enemy != null)
+            {
+                PlayerManager.instance.player.transform.position = enemy.transform.position;
+                Wait(0.05f);
+                Assert.False(enemy.gameObject.activeSelf);
+                return;
+            }
+            Wait(0.1f);
+        }
+        throw new Xunit.Sdk.XunitException("no enemy to eat");
+    }
+
     /// <summary>Puts the ball on the first live enemy, as a player steering into it would.</summary>
     public void EatNearestEnemy()
     {
