@@ -49,7 +49,8 @@ public static class Program
                 Frames(1);
                 break;
             case "click":
-                Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => Path(b.transform).EndsWith(words[1]));
+                int nth = words.Length > 2 ? int.Parse(words[2]) : 1;
+                Button button = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => Path(b.transform).EndsWith(words[1])).Skip(nth - 1).FirstOrDefault();
                 if (button == null) { Console.WriteLine("no active button " + words[1]); return; }
                 button.Tap();
                 Frames(1);
@@ -70,7 +71,7 @@ public static class Program
                 PrintScreen();
                 break;
             default:
-                Console.WriteLine("commands: wait SECONDS, tap X Y, click NAME, back, swipe PAGE, focus on|off, screen, quit");
+                Console.WriteLine("commands: wait SECONDS, tap X Y, click NAME [N], back, swipe PAGE, focus on|off, screen, quit");
                 break;
         }
     }

@@ -987,8 +987,8 @@ namespace UnityEngine
                 for (int i = 0; i < array.Length; i++) copy.SetValue(Remap(array.GetValue(i), null, map), i);
                 return copy;
             }
-            if (value != null && value.GetType().Namespace == "UnityEngine.Events")
-                return Activator.CreateInstance(value.GetType());
+            for (Type t = value?.GetType(); t != null; t = t.BaseType)
+                if (t.Namespace == "UnityEngine.Events") return Activator.CreateInstance(value.GetType());
             return value;
         }
 
