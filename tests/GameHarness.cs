@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -36,11 +37,21 @@ public sealed class GameHarness
     }
 
     /// <summary>Launches on a save whose tutorial is done (the other parts start as a new game).</summary>
-    public static GameHarness AtMainMenuTutorialDone(int seed = 1)
+    public static GameHarness AtMainMenuTutorialDone(int seed = 1) => AtMainMenuWithSave(seed: seed);
+
+    /// <summary>Launches on a save file holding these parts, as SaveGameManager writes them.</summary>
+    public static GameHarness AtMainMenuWithSave(object characters = null, object player = null, int seed = 1)
     {
         string dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dataPath);
-        File.WriteAllText(Path.Combine(dataPath, "SaveGame.json"), "{\"_Version_\":\"0\",\"_Tutorial_\":\"{\\\"completedTutorial\\\":true}\"}");
+        var save = new System.Collections.Generic.Dictionary<string, string>
+        {
+            ["_Version_"] = "0",
+            ["_Tutorial_"] = "{\"completedTutorial\":true}",
+        };
+        if (characters != null) save["_Character_"] = JsonConvert.SerializeObject(characters);
+        if (player != null) save["_Player_"] = JsonConvert.SerializeObject(player);
+        File.WriteAllText(Path.Combine(dataPath, "SaveGame.json"), JsonConvert.SerializeObject(save));
         return AtMainMenu(dataPath, seed);
     }
 
