@@ -22,5 +22,13 @@ public class LaunchTests
         Assert.True(SoundManager.instance.bgmSource.isPlaying);
         Assert.Contains("TITLE_SMASHING", SoundManager.instance.sfxSource.played);
         Assert.Equal(3, Object.FindObjectsOfType<PlanetScript>().Length);
+
+        // Asteroids drift across in 10 to 15 s; any still flying after that replaced one that left.
+        PlanetScript planet = Object.FindObjectsOfType<PlanetScript>()[0];
+        Vector3 start = planet.transform.position;
+        game.Wait(1);
+        Assert.NotEqual(start, planet.transform.position);
+        game.Wait(15);
+        Assert.NotEmpty(Object.FindObjectsOfType<PlanetScript>());
     }
 }
