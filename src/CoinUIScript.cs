@@ -8,18 +8,7 @@ using UnityEngine;
 /// </summary>
 public class CoinUIScript : MonoBehaviour
 {
-    private RectTransform _rect;
-    public RectTransform rect
-    {
-        get
-        {
-            if (_rect == null)
-            {
-                _rect = GetComponent<RectTransform>();
-            }
-            return _rect;
-        }
-    }
+    public RectTransform rect => (RectTransform)transform;
 
     /// <summary>
     /// amount is the value the coin carries, which onArrive adds to the display.

@@ -9,18 +9,7 @@ public class CreditItem : MonoBehaviour
     [Header("UI Elements")]
     public TextMeshProUGUI creditText;
 
-    private RectTransform _rect;
-    public RectTransform rectTransform
-    {
-        get
-        {
-            if (_rect == null)
-            {
-                _rect = GetComponent<RectTransform>();
-            }
-            return _rect;
-        }
-    }
+    public RectTransform rectTransform => (RectTransform)transform;
 
     public float GetPreferredHeight
     {

@@ -21,18 +21,7 @@ public class GameOverItemPanel : MonoBehaviour
     private GameOverItemType _itemType;
     private bool _isExtraItem;
 
-    private RectTransform _rect;
-    public RectTransform rectTransform
-    {
-        get
-        {
-            if (_rect == null)
-            {
-                _rect = GetComponent<RectTransform>();
-            }
-            return _rect;
-        }
-    }
+    public RectTransform rectTransform => (RectTransform)transform;
 
     void Update()
     {
