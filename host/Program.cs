@@ -50,7 +50,7 @@ public static class Program
                 break;
             case "click":
                 int nth = words.Length > 2 ? int.Parse(words[2]) : 1;
-                Button button = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => Path(b.transform).EndsWith(words[1])).Skip(nth - 1).FirstOrDefault();
+                Button button = Buttons().Where(b => Path(b.transform).EndsWith(words[1])).Skip(nth - 1).FirstOrDefault();
                 if (button == null) { Console.WriteLine("no active button " + words[1]); return; }
                 button.Tap();
                 Frames(1);
@@ -88,12 +88,16 @@ public static class Program
         Console.WriteLine($"state: ui {UIManager.instance.curUIState}, game {LevelManager.instance.gameState}, score {(int)PlayerManager.instance.curScore}, coins {PlayerManager.instance.playerCoins}");
         var panels = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.transform.parent == UIManager.instance.transform);
         Console.WriteLine("panels: " + string.Join(", ", panels.Select(p => p.name)));
+        Console.WriteLine("buttons: " + string.Join(", ", Buttons().Select(b => b.name).Distinct()));
         foreach (TMP_Text text in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
         {
             if (text.color.a > 0.01f && !string.IsNullOrEmpty(text.text))
                 Console.WriteLine("  " + Path(text.transform) + ": " + text.text.Replace("\n", " / "));
         }
     }
+
+    /// <summary>The buttons a finger can hit: active and not scaled to nothing.</summary>
+    static Button[] Buttons() => UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.transform.lossyScale.x != 0).ToArray();
 
     static string Path(Transform t) => t.parent == null ? "" : Path(t.parent) is var p && p.Length > 0 ? p + "/" + t.name : t.name;
 }

@@ -42,7 +42,11 @@ public static class GameScene
     {
         main.cameraManager.mainCam.transform.position = new Vector3(0, 0, -10);
 
+        // The level's own game over UI is unused: its button and text sit in it, hidden.
         LevelManager level = main.levelManager;
+        level.retryButton.transform.SetParent(level.gameoverUI.transform);
+        level.highscoreText.transform.SetParent(level.gameoverUI.transform);
+        level.gameoverUI.SetActive(false);
         AddWall(level.leftWall, "BounceWalls", new Vector2(1, 40));
         AddWall(level.rightWall, "BounceWalls", new Vector2(1, 40));
         AddWall(level.bottomFloor, "Floor", new Vector2(40, 1));
@@ -149,6 +153,17 @@ public static class GameScene
     private static void SetUpUI(UIManager ui, PowerUpSetting powerUps)
     {
         ui.mainCanvas.sizeDelta = new Vector2(Screen.width, Screen.height);
+
+        // Buttons and texts that the panels show and hide through a holder sit in it.
+        PromptPanel prompt = ui.promptPanel;
+        prompt.closeButton.transform.SetParent(prompt.infoButtonHolder.transform);
+        prompt.declineButton.transform.SetParent(prompt.comfirmButtonHolder.transform);
+        prompt.acceptButton.transform.SetParent(prompt.comfirmButtonHolder.transform);
+        prompt.promptText.transform.SetParent(prompt.promptPanel.transform);
+        prompt.infoText.transform.SetParent(prompt.otherPanel.transform);
+        prompt.textHeightGetter.SetTextAlpha(0f);
+        ui.gachaPanel.comfirmButton.transform.SetParent(ui.gachaPanel.comfirmButtonRect);
+        ui.gachaPanel.refundButton.transform.SetParent(ui.gachaPanel.refundButtonRect);
 
         ui.characterPanel.charItemPrefab = Prefab<CharItemPanel>("CharItem").gameObject;
         ui.characterPanel.scrollRect.content = ui.characterPanel.charListHolder.rectTransform;

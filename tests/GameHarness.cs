@@ -88,7 +88,7 @@ public sealed class GameHarness
     /// <summary>Clicks the active button whose object path ends with the given name, as the host does.</summary>
     public void Click(string name)
     {
-        Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => PathOf(b.transform).EndsWith(name));
+        Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => PathOf(b.transform).EndsWith(name) && b.transform.lossyScale.x != 0);
         Assert.True(button != null, "no active button " + name);
         button.Tap();
         Wait(FrameTime);
