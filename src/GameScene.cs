@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -85,6 +84,8 @@ public static class GameScene
         GameObject coin = Prefab<CircleCollider2D>("Coin", typeof(SpriteRenderer)).gameObject;
         coin.tag = "Coin";
         main.coinManager.coinInGameObject = coin;
+        // Blanks filled in for templates that carry a script go, so they never run in the scene.
+        UnityEngine.Object.Destroy(main.coinManager.coinUIObject.gameObject);
         main.coinManager.coinUIObject = Prefab<CoinUIScript>("CoinUI", typeof(Image));
 
         main.enemyManager.enemySettings = LoadEnemySettings();
@@ -169,6 +170,7 @@ public static class GameScene
         ui.characterPanel.scrollRect.content = ui.characterPanel.charListHolder.rectTransform;
         ui.shopPanel.shopItemPrefab = Prefab<ShopItemPanel>("ShopItem").gameObject;
         ui.creditPanel.creditSetting = LoadSettings<CreditSettings>("Credits.json");
+        UnityEngine.Object.Destroy(ui.creditPanel.creditItemPrefab.gameObject);
         ui.creditPanel.creditItemPrefab = Prefab<CreditItem>("CreditItem");
 
         for (int i = 0; i < 2; i++)

@@ -100,3 +100,21 @@ public class RoundTests
         Assert.False(ball.gameObject.activeSelf);
     }
 }
+
+public class CoinResetTests
+{
+    [Fact]
+    public void NewRound_HidesEveryCoinStillFlyingToTheCounter()
+    {
+        var game = GameHarness.AtMainMenuTutorialDone();
+        game.Click("startGameButton");
+        game.Wait(1.5f);
+        game.Click("pauseButton");
+        game.Wait(0.5f);
+        for (int i = 0; i < 3; i++) CoinManager.instance.CheatCoins(Vector2.zero);
+        Assert.Equal(3, Object.FindObjectsOfType<CoinUIScript>().Length);
+        game.Click("quitButton");
+        game.Wait(0.1f);
+        Assert.Empty(Object.FindObjectsOfType<CoinUIScript>());
+    }
+}
