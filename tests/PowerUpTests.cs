@@ -98,4 +98,20 @@ public class PowerUpTests
         Assert.Empty(EnemyManager.instance.GetEnemies(50));
         Assert.Contains("CLEAR_SCREEN_POWER", SoundManager.instance.sfxSource.played);
     }
+
+    [Fact]
+    public void NextPowerUp_IsNeverOneOfTheLastTwo()
+    {
+        var game = GameHarness.AtMainMenuTutorialDone();
+        game.Click("startGameButton");
+        game.Wait(1.5f);
+        var picks = new System.Collections.Generic.List<PowerUpType> { PowerUpManager.instance.mCurrentPowerUp.powerUpType };
+        for (int i = 0; i < 30; i++) picks.Add(PowerUpManager.instance.SpawnNewPowerUp().powerUpType);
+        for (int i = 2; i < picks.Count; i++)
+        {
+            Assert.NotEqual(picks[i - 1], picks[i]);
+            Assert.NotEqual(picks[i - 2], picks[i]);
+        }
+        Assert.Equal(4, picks.Distinct().Count());
+    }
 }
