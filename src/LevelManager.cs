@@ -324,6 +324,7 @@ public class LevelManager : MonoBehaviour
    {
       if (!focus && gameState == GameState.PLAYING)
       {
+         UIManager.instance.curUIState = UIState.PAUSED;
          PauseGame();
       }
    }

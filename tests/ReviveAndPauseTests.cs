@@ -76,8 +76,16 @@ public class ReviveAndPauseTests
         Assert.Equal(GameState.PLAYING, LevelManager.instance.gameState);
         Assert.Equal(velocity.x, ball.ballRigidBody.velocity.x);
 
+        // Losing focus pauses like the pause button, so the back key then resumes.
         Engine.SendFocus(false);
         Assert.Equal(GameState.PAUSED, LevelManager.instance.gameState);
+        game.Wait(1f);
+        game.Back();
+        game.Wait(3.2f);
+        Assert.Equal(GameState.PLAYING, LevelManager.instance.gameState);
+        Assert.NotEqual(Vector2.zero, ball.ballRigidBody.velocity);
+
+        game.Click("pauseButton");
         game.Wait(1f);
         game.Click("quitButton");
         game.Wait(1.5f);
