@@ -146,7 +146,7 @@ namespace DG.Tweening
 
         static DOTween()
         {
-            Engine.tweenStep += (dt, unscaled) => Tick(dt);
+            Engine.tweenStep += Tick;
             Engine.onReset += () => _tweens.Clear();
         }
 
@@ -205,8 +205,8 @@ namespace DG.Tweening
             return Add(tween);
         }
 
-        internal static Func<float, int, float> Shake(float strength, bool fadeOut) =>
-            (p, i) => (UnityEngine.Random.value * 2 - 1) * strength * (fadeOut ? 1 - p : 1);
+        internal static Func<float, int, float> Shake(float[] strength, bool fadeOut) =>
+            (p, i) => (UnityEngine.Random.value * 2 - 1) * strength[i] * (fadeOut ? 1 - p : 1);
 
         internal static Func<float, int, float> Punch(float[] punch, int vibrato) =>
             (p, i) => punch[i] * Mathf.Sin(p * Mathf.PI * Math.Max(vibrato, 1)) * (1 - p);
@@ -277,11 +277,11 @@ namespace DG.Tweening
         public static Tweener DOJump(this Transform t, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false) =>
             DOTween.Jump(t, () => F(t.position), v => t.position = V3(v), F(endValue), jumpPower, numJumps, duration);
         public static Tweener DOShakePosition(this Transform t, float duration, float strength = 1, int vibrato = 10, float randomness = 90, bool snapping = false, bool fadeOut = true) =>
-            DOTween.Offset(t, () => F(t.localPosition), v => t.localPosition = V3(v), duration, DOTween.Shake(strength, fadeOut));
+            DOTween.Offset(t, () => F(t.localPosition), v => t.localPosition = V3(v), duration, DOTween.Shake(F(Vector3.one * strength), fadeOut));
         public static Tweener DOShakeRotation(this Transform t, float duration, float strength = 90, int vibrato = 10, float randomness = 90, bool fadeOut = true) =>
             t.DOShakeRotation(duration, new Vector3(0, 0, strength), vibrato, randomness, fadeOut);
         public static Tweener DOShakeRotation(this Transform t, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool fadeOut = true) =>
-            DOTween.Offset(t, () => F(t.localEulerAngles), v => t.localEulerAngles = V3(v), duration, (p, i) => DOTween.Shake(F(strength)[i], fadeOut)(p, i));
+            DOTween.Offset(t, () => F(t.localEulerAngles), v => t.localEulerAngles = V3(v), duration, DOTween.Shake(F(strength), fadeOut));
         public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1) =>
             DOTween.Offset(t, () => F(t.localScale), v => t.localScale = V3(v), duration, DOTween.Punch(F(punch), vibrato));
 
@@ -297,13 +297,13 @@ namespace DG.Tweening
         public static Tweener DOJumpAnchorPos(this RectTransform t, Vector2 endValue, float jumpPower, int numJumps, float duration, bool snapping = false) =>
             DOTween.Jump(t, () => F(t.anchoredPosition), v => t.anchoredPosition = V2(v), F(endValue), jumpPower, numJumps, duration);
         public static Tweener DOShakeAnchorPos(this RectTransform t, float duration, float strength = 100, int vibrato = 10, float randomness = 90, bool snapping = false, bool fadeOut = true) =>
-            DOTween.Offset(t, () => F(t.anchoredPosition), v => t.anchoredPosition = V2(v), duration, DOTween.Shake(strength, fadeOut));
+            DOTween.Offset(t, () => F(t.anchoredPosition), v => t.anchoredPosition = V2(v), duration, DOTween.Shake(new[] { strength, strength }, fadeOut));
         public static Tweener DOPunchAnchorPos(this RectTransform t, Vector2 punch, float duration, int vibrato = 10, float elasticity = 1, bool snapping = false) =>
             DOTween.Offset(t, () => F(t.anchoredPosition), v => t.anchoredPosition = V2(v), duration, DOTween.Punch(F(punch), vibrato));
 
         // ----- camera, graphics, lines
         public static Tweener DOShakePosition(this Camera c, float duration, float strength = 3, int vibrato = 10, float randomness = 90, bool fadeOut = true) =>
-            DOTween.Offset(c, () => F(c.transform.position), v => c.transform.position = V3(v), duration, DOTween.Shake(strength, fadeOut));
+            DOTween.Offset(c, () => F(c.transform.position), v => c.transform.position = V3(v), duration, DOTween.Shake(F(Vector3.one * strength), fadeOut));
         public static Tweener DOFade(this Graphic g, float endValue, float duration) =>
             DOTween.To(g, () => new[] { g.color.a }, v => g.color = new Color(g.color.r, g.color.g, g.color.b, v[0]), new[] { endValue }, duration);
         public static Tweener DOColor(this LineRenderer line, Color2 startValue, Color2 endValue, float duration)

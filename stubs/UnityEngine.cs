@@ -617,7 +617,7 @@ namespace UnityEngine
         static float _fixedTime;
 
         /// <summary>Called after each frame's tween step, before LateUpdate (DG.Tweening hooks in here).</summary>
-        public static Action<float, float> tweenStep;
+        public static Action<float> tweenStep;
         /// <summary>Raised by Reset, so libraries forget their state too.</summary>
         public static event Action onReset;
 
@@ -732,7 +732,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
-            
 
             foreach (var b in behaviours.ToList())
                 if (!b.started && b.isActiveAndEnabled && b is MonoBehaviour) { b.started = true; Send(b, "Start"); }
@@ -751,7 +750,7 @@ namespace UnityEngine
 
             Broadcast("Update");
             StepCoroutines();
-            tweenStep?.Invoke(Time.deltaTime, dt);
+            tweenStep?.Invoke(Time.deltaTime);
             Broadcast("LateUpdate");
             Input.EndFrame();
         }
