@@ -39,6 +39,15 @@ public sealed class GameHarness
     /// <summary>Launches on a save whose tutorial is done (the other parts start as a new game).</summary>
     public static GameHarness AtMainMenuTutorialDone(int seed = 1) => AtMainMenuWithSave(seed: seed);
 
+    /// <summary>Launches on a save whose tutorial is done and starts a round from the main menu.</summary>
+    public static GameHarness InRound()
+    {
+        var game = AtMainMenuTutorialDone();
+        game.Click("startGameButton");
+        game.Wait(1.5f);
+        return game;
+    }
+
     /// <summary>Launches on a save file holding these parts, as SaveGameManager writes them.</summary>
     public static GameHarness AtMainMenuWithSave(object characters = null, object player = null, int seed = 1)
     {

@@ -8,9 +8,7 @@ public class GameOverOfferTests
     [Fact]
     public void Offers_TimerAndAdCoinsClaimOnce_LockedShowTimeLeft_FreeCoinsOnFifth_SocialVisit()
     {
-        var game = GameHarness.AtMainMenuTutorialDone();
-        game.Click("startGameButton");
-        game.Wait(1.5f);
+        var game = GameHarness.InRound();
         game.Die();
         Assert.Equal(GameState.GAME_OVER, LevelManager.instance.gameState);
         var items = UIManager.instance.gameOverPanel.gameOverItemList;

@@ -102,9 +102,7 @@ public class PowerUpTests
     [Fact]
     public void NextPowerUp_IsNeverOneOfTheLastTwo()
     {
-        var game = GameHarness.AtMainMenuTutorialDone();
-        game.Click("startGameButton");
-        game.Wait(1.5f);
+        var game = GameHarness.InRound();
         var picks = new System.Collections.Generic.List<PowerUpType> { PowerUpManager.instance.mCurrentPowerUp.powerUpType };
         for (int i = 0; i < 30; i++) picks.Add(PowerUpManager.instance.SpawnNewPowerUp().powerUpType);
         for (int i = 2; i < picks.Count; i++)

@@ -6,9 +6,7 @@ public class ReviveAndPauseTests
 {
     static GameHarness RoundWithScore(int score)
     {
-        var game = GameHarness.AtMainMenuTutorialDone();
-        game.Click("startGameButton");
-        game.Wait(1.5f);
+        var game = GameHarness.InRound();
         MainManager.instance.isInvulnerable = true;
         while (PlayerManager.instance.curScore < score) game.EatRingEnemy();
         MainManager.instance.isInvulnerable = false;

@@ -7,10 +7,8 @@ public class RoundTests
     [Fact]
     public void Round_BounceSpawnScoreCoinsDeathRetryAndHome()
     {
-        var game = GameHarness.AtMainMenuTutorialDone();
+        var game = GameHarness.InRound();
         BallScript ball = PlayerManager.instance.player;
-        game.Click("startGameButton");
-        game.Wait(1.5f);
         Assert.Equal(GameState.PLAYING, LevelManager.instance.gameState);
 
         // Left-right control: the tapped half picks the side.
@@ -106,9 +104,7 @@ public class CoinResetTests
     [Fact]
     public void NewRound_HidesEveryCoinStillFlyingToTheCounter()
     {
-        var game = GameHarness.AtMainMenuTutorialDone();
-        game.Click("startGameButton");
-        game.Wait(1.5f);
+        var game = GameHarness.InRound();
         game.Click("pauseButton");
         game.Wait(0.5f);
         for (int i = 0; i < 3; i++) CoinManager.instance.CheatCoins(Vector2.zero);

@@ -68,9 +68,7 @@ public class SettingsTests
     [Fact]
     public void Achievements_ReportTiersAndHighScore_AddUpAcrossRounds_RecheckedOnSignIn()
     {
-        var game = GameHarness.AtMainMenuTutorialDone();
-        game.Click("startGameButton");
-        game.Wait(1.5f);
+        var game = GameHarness.InRound();
         game.Die();
         game.Click("retryButton");
         game.Wait(1f);
@@ -117,9 +115,7 @@ public class SettingsTests
     [Fact]
     public void RatingPrompt_AfterThreeFinishedRounds_YesOpensStore_AskedOnce()
     {
-        var game = GameHarness.AtMainMenuTutorialDone();
-        game.Click("startGameButton");
-        game.Wait(1.5f);
+        var game = GameHarness.InRound();
         for (int round = 1; round <= 3; round++)
         {
             game.Die();
