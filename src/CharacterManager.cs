@@ -22,8 +22,7 @@ public class CharacterManager : MonoBehaviour, ISaveGameHandlers
 
     private int _curChosenCharID;
     /// <summary>
-    /// Position of the current choice in whatever list the caller is stepping through. That is
-    /// charDataList for GetNextChar and GetPrevChar, and the owned list for the owned variants.
+    /// Position of the character shown in charDataList, for every way of stepping through it.
     /// </summary>
     private int _curChosenCharIndex;
     public int curChosenCharID { get { return _curChosenCharID; } }
@@ -159,26 +158,29 @@ public class CharacterManager : MonoBehaviour, ISaveGameHandlers
     //use index from ownedList from save data
     public CharacterData GetNextOwnedCharData()
     {
-        // Here the index counts through the owned list, so with 2 owned characters it cycles 0, 1,
-        // 0.
-        _curChosenCharIndex++;
+        // Steps through the owned list from the owned position of the character shown, so with 2
+        // owned characters it cycles 0, 1, 0.
+        _curChosenCharIndex = _ownedCharList.IndexOf(GetCurrentCharDataIndex().charUniqueID) + 1;
         if(_curChosenCharIndex >= _ownedCharList.Count)
         {
             _curChosenCharIndex = 0;
         }
-        // The owned entry is an ID and is looked up by key, not by position in charDataList.
-        return _characterTable[GetCharUniqueIDIndex()];
+        // The owned entry is an ID and is looked up by key, then the index goes back to its
+        // position in charDataList.
+        _curChosenCharIndex = GetCharacterDataList().IndexOf(_characterTable[GetCharUniqueIDIndex()]);
+        return GetCurrentCharDataIndex();
     }
 
     public CharacterData GetPrevOwnedCharData()
     {
-        _curChosenCharIndex--;
+        _curChosenCharIndex = _ownedCharList.IndexOf(GetCurrentCharDataIndex().charUniqueID) - 1;
         if(_curChosenCharIndex < 0)
         {
             _curChosenCharIndex = _ownedCharList.Count - 1;
         }
 
-        return _characterTable[GetCharUniqueIDIndex()];
+        _curChosenCharIndex = GetCharacterDataList().IndexOf(_characterTable[GetCharUniqueIDIndex()]);
+        return GetCurrentCharDataIndex();
     }
 
     public CharacterData GetCurrentCharDataIndex()

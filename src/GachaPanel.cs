@@ -436,10 +436,10 @@ public class GachaPanel : UIPanel
             // obtained HaveCharacter would report true even for a new one.
             isCloned = CharacterManager.instance.HaveCharacter(_gachaChar.charUniqueID);
 
-            // The character is granted and the coins are taken before any animation plays. The
-            // purchase therefore stands even if the panel is interrupted mid-sequence.
-            CharacterManager.instance.ObtainChar(_gachaChar.charUniqueID);
+            // The coins are taken and the character is granted and saved before any animation
+            // plays. The purchase therefore stands even if the panel is interrupted mid-sequence.
             PlayerManager.instance.RemoveCoins(CharacterManager.instance.charUnlockCost);
+            CharacterManager.instance.ObtainChar(_gachaChar.charUniqueID);
 
             StartCoroutine(GachaRoutine());
         }

@@ -36,6 +36,21 @@ public class CharacterTests
         Assert.Equal(4, CharacterManager.instance.curChosenCharID);
         Assert.Equal("Orbit", UIManager.instance.mainMenuPanel.chosenCharImage.sprite.name);
         Assert.Equal("Orbit", PlayerManager.instance.player.GetComponent<SpriteRenderer>().sprite.name);
+
+        // From a character that is not first, Next and Prev step from it, and Play picks the one shown.
+        game.Click("charSelectButton");
+        game.Wait(4f);
+        game.Click("prevButton");
+        Assert.Equal("Blip", roster.charName.text);
+        game.Click("nextButton");
+        game.Click("nextButton");
+        Assert.Equal("Captain Pod", roster.charName.text);
+        game.Click("prevButton");
+        game.Click("prevButton");
+        Assert.Equal("Blip", roster.charName.text);
+        game.Click("characterPanel/playButton");
+        game.Wait(4f);
+        Assert.Equal(2, CharacterManager.instance.curChosenCharID);
     }
 
     [Fact]

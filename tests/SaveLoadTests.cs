@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using Newtonsoft.Json;
 using Xunit;
 
 public class SaveLoadTests
@@ -22,6 +24,9 @@ public class SaveLoadTests
         game.Wait(4f);
         game.Click("gachaCharButton");
         game.Wait(5f);
+        // The rescue saves its price with the character, so closing the app now gives nothing free.
+        var afterRescue = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(game.DataPath, "SaveGame.json")));
+        Assert.Equal(PlayerManager.instance.playerCoins, JsonConvert.DeserializeObject<PlayerSaveData>(afterRescue["_Player_"]).coins);
         game.Click("comfirmButton");
         SocialManager.instance.visitedFB = true;
         SaveGameManager.instance.SaveGame();
