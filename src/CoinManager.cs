@@ -125,6 +125,8 @@ public class CoinManager : MonoBehaviour
     {
         PlayerManager.instance.PickUpCoins(1);
         CoinUIScript coin_UI = SpawnNewCoinUI(spawnPos);
+        coin_UI.transform.SetParent(UIManager.instance.ingamePanel.transform);
+        coin_UI.transform.localScale = Vector3.one;
         Vector3 target = Utility.SwitchToRectTransform(UIManager.instance.ingamePanel.coinRect, coin_UI.rect);
 
         coin_UI.InitCoin(1, 0.7f, 0f, target,
@@ -164,7 +166,7 @@ public class CoinManager : MonoBehaviour
     {
         for (int i = 0; i < _coinUIPool.Count; i++)
         {
-            if (!_coinUIPool[i].gameObject.activeInHierarchy)
+            if (!_coinUIPool[i].gameObject.activeSelf)
             {
                 return _coinUIPool[i];
             }

@@ -411,6 +411,8 @@ public class GachaPanel : UIPanel
                 // success, and a failed or skipped ad leaves the panel waiting on the duplicate
                 // screen.
                 PlayerManager.instance.AddCoins(CharacterManager.instance.charUnlockCost, true);
+                lightParticle.Stop();
+                lightRayRect.gameObject.SetActive(false);
 
                 UIManager.instance.characterPanel.RefreshCharacterItemPanel();
                 CharacterManager.instance.UpdateChosenChar(_gachaChar.charUniqueID);

@@ -22,6 +22,7 @@ public class HomingEnemy : EnemyScript
     public override void SpawnEnemy(Vector3 spawnPos)
     {
         base.SpawnEnemy(spawnPos);
+        _speed = 0f;
         chargeParticle.Play();
         _enemyAudio = SoundManager.instance.GetAudioSource(AudioID.HOMING_ENEMY);
     }
@@ -67,8 +68,6 @@ public class HomingEnemy : EnemyScript
         Vector3 _homingDir = (PlayerManager.instance.player.transform.position - transform.position).normalized;
         _deathTime -= Time.deltaTime;
 
-        // _speed is never reset in the code shown, so a pooled instance keeps the speed it had
-        // reached before.
         _speed += Time.deltaTime * accelerationSpeed;
 
         if (_speed > maxSpeed)

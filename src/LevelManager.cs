@@ -65,9 +65,8 @@ public class LevelManager : MonoBehaviour
          return;
       }
 
-      // Counts fixedDeltaTime once per rendered frame, so this total tracks frame count rather
-      // than real time.
-      GP_Duration += Time.fixedDeltaTime;
+      // Counts real time, so slow motion does not shorten the reported duration.
+      GP_Duration += Time.unscaledDeltaTime;
 
       enemySpawnTimer -= Time.deltaTime;
       _enemyDifficultyTimer -= Time.deltaTime;

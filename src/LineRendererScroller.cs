@@ -35,7 +35,6 @@ public class LineRendererScroller : MonoBehaviour
     void Update()
     {
         _texOffset.x -= Time.deltaTime * scrollSpeed;
-        // The overload taking an int treats 14 as a shader property ID, not a name.
-        lineMat.SetTextureOffset(14, _texOffset);
+        lineMat.SetTextureOffset("_MainTex", _texOffset);
     }
 }

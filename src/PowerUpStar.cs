@@ -58,7 +58,7 @@ public class PowerUpStar : MonoBehaviour
         starImage.DOComplete();
         starRect.DOComplete();
 
-        Utility.SetImageAlpha(starImage, .25f);
+        Utility.SetImageAlpha(starImage, 1f);
         // Start 20% over size and ease back to endScale; with endScale 1 it pops from 1.2 down to
         // 1 in 0.2 seconds.
         starRect.localScale = Vector3.one * endScale * 1.2f;

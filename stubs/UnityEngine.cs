@@ -234,7 +234,7 @@ namespace UnityEngine
         public Material() { }
         public Material(string name) { this.name = name; }
         public Vector2 textureOffset;
-        public void SetTextureOffset(int nameID, Vector2 value) => textureOffset = value;
+        public void SetTextureOffset(string name, Vector2 value) => textureOffset = value;
     }
 
     public sealed class GameObject : Object

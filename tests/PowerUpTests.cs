@@ -31,6 +31,7 @@ public class PowerUpTests
         Assert.Equal(3, holder.starRectList.Count);
         game.ChargeTo(2);
         Assert.Equal(new[] { true, true, false }, holder.starRectList.Select(s => s.starImage.sprite == s.brightSprite));
+        Assert.Equal(new[] { 1f, 1f }, holder.starRectList.Take(2).Select(s => s.starImage.color.a));
 
         PowerUpManager.instance.type = PowerUpType.ChainLightning;
         game.EatRingEnemy();

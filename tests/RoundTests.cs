@@ -99,6 +99,34 @@ public class RoundTests
     }
 }
 
+public class HomingEnemyTests
+{
+    static HomingEnemy SpawnHoming(GameHarness game, Vector3 pos)
+    {
+        var homing = (HomingEnemy)EnemyManager.instance.SpawnNewEnemy(EnemyType.HOMING);
+        homing.SpawnEnemy(pos);
+        while (!homing.isActive) game.Wait(GameHarness.FrameTime);
+        return homing;
+    }
+
+    [Fact]
+    public void HomingEnemy_SpawnedAgainFromThePool_StartsFromRest()
+    {
+        var game = GameHarness.InRound();
+        MainManager.instance.isInvulnerable = true;
+        Vector3 far = PlayerManager.instance.player.transform.position + Vector3.up * 6f;
+        HomingEnemy first = SpawnHoming(game, far);
+        game.Wait(1f);
+        EnemyManager.instance.ClearAllEnemies();
+
+        HomingEnemy again = SpawnHoming(game, PlayerManager.instance.player.transform.position + Vector3.up * 6f);
+        Assert.Same(first, again);
+        Vector3 start = again.transform.position;
+        game.Wait(0.2f);
+        Assert.True((again.transform.position - start).magnitude < 0.1f);
+    }
+}
+
 public class CoinResetTests
 {
     [Fact]
@@ -108,9 +136,11 @@ public class CoinResetTests
         game.Click("pauseButton");
         game.Wait(0.5f);
         for (int i = 0; i < 3; i++) CoinManager.instance.CheatCoins(Vector2.zero);
-        Assert.Equal(3, Object.FindObjectsOfType<CoinUIScript>().Length);
+        Transform panel = UIManager.instance.ingamePanel.transform;
+        var coins = Enumerable.Range(0, panel.childCount).Select(i => panel.GetChild(i).GetComponent<CoinUIScript>()).Where(c => c != null).ToList();
+        Assert.Equal(3, coins.Count(c => c.gameObject.activeSelf));
         game.Click("quitButton");
         game.Wait(0.1f);
-        Assert.Empty(Object.FindObjectsOfType<CoinUIScript>());
+        Assert.DoesNotContain(coins, c => c.gameObject.activeSelf);
     }
 }
