@@ -15,7 +15,7 @@ public class AchievementManager : MonoBehaviour, ISaveGameHandlers
     public void InitManager()
     {
         instance = this;
-        SaveGameManager.instance.RegisterSaveGameHandlers("_Achievement_", this);
+        SaveGameManager.instance.RegisterSaveGameHandlers(SaveDataKeys.AchievementKey, this);
 
         for (int i = 0; i < achievementDataList.Count; i++)
         {

@@ -41,7 +41,7 @@ public class CharacterManager : MonoBehaviour, ISaveGameHandlers
         instance = this;
         // Registers for save callbacks before the table is built, so the callbacks are hooked up
         // as soon as this manager starts.
-        SaveGameManager.instance.RegisterSaveGameHandlers("_Character_", this);
+        SaveGameManager.instance.RegisterSaveGameHandlers(SaveDataKeys.CharacterKey, this);
 
         for (int i = 0; i < charSetting.charDataList.Count; i++)
         {

@@ -51,7 +51,7 @@ public class PlayerManager : MonoBehaviour, ISaveGameHandlers
    {
       instance = this;
 
-      SaveGameManager.instance.RegisterSaveGameHandlers("_Player_", this);
+      SaveGameManager.instance.RegisterSaveGameHandlers(SaveDataKeys.PlayerKey, this);
 
       player.UpdatePlayerControl(oneTap);
    }

@@ -45,7 +45,7 @@ public class SaveGameManager : MonoBehaviour {
 
         // A handler registered under "_Version_" would make this Add throw, so that key is
         // reserved.
-        _saveDatas.Add("_Version_", JsonConvert.SerializeObject(_curSaveVersion));
+        _saveDatas.Add(SaveDataKeys.VersionKey, JsonConvert.SerializeObject(_curSaveVersion));
         string jsonData = JsonConvert.SerializeObject(_saveDatas, Formatting.Indented);
         // The whole file is rewritten on each save. A failure partway through leaves it in
         // whatever state the write reached.
@@ -78,7 +78,7 @@ public class SaveGameManager : MonoBehaviour {
 
         // The file has to hold "_Version_". Without it the indexer throws before any handler
         // loads.
-        _loadedSaveVersion = JsonConvert.DeserializeObject<int>(loadedSaveData["_Version_"]);
+        _loadedSaveVersion = JsonConvert.DeserializeObject<int>(loadedSaveData[SaveDataKeys.VersionKey]);
 
         foreach (KeyValuePair<string, ISaveGameHandlers> handler in _dataHandlers) {
             // A handler with no entry in the file, for example one added after the file was

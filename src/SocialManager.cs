@@ -45,7 +45,7 @@ public class SocialManager : MonoBehaviour, ISaveGameHandlers {
 
         // Registration uses SaveGameManager.instance, so the save manager must be initialised
         // first.
-        SaveGameManager.instance.RegisterSaveGameHandlers("_Social_", this);
+        SaveGameManager.instance.RegisterSaveGameHandlers(SaveDataKeys.SocialKey, this);
     }
 	
     public void StartManager() {

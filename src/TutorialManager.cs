@@ -21,7 +21,7 @@ public class TutorialManager : MonoBehaviour, ISaveGameHandlers {
     // Use this for initialization
     public void InitManager() {
         instance = this;
-        SaveGameManager.instance.RegisterSaveGameHandlers("_Tutorial_", this);
+        SaveGameManager.instance.RegisterSaveGameHandlers(SaveDataKeys.TutorialKey, this);
     }
 
     public void CompletedTutorial() {
