@@ -271,18 +271,18 @@ public class BallScript : MonoBehaviour
         {
             SoundManager.instance.PlayOneShotAudio(AudioID.CHAR_BOUNCE);
             _podParticle.Emit(2);
-            Vector3 temp2 = ballRigidBody.velocity;
-            temp2.y = upwardForce;
+            Vector3 temp = ballRigidBody.velocity;
+            temp.y = upwardForce;
             GameplayStatisticManager.instance.AddTapCount(1);
             if(mousePos.x > .5f)
             {
-                temp2.x = horizontalForce;
+                temp.x = horizontalForce;
             }
             else
             {
-                temp2.x = -horizontalForce;
+                temp.x = -horizontalForce;
             }
-            ballRigidBody.velocity = temp2;
+            ballRigidBody.velocity = temp;
         }
     }
 }

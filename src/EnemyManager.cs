@@ -34,10 +34,10 @@ public class EnemyManager : MonoBehaviour
 
         for (int i = 0; i < enemySettings.enemyDataList.Count; i++)
         {
-            EnemyData _enemyData = enemySettings.enemyDataList[i];
-            if(!_enemyTable.ContainsKey(_enemyData.enemyType))
+            EnemyData enemyData = enemySettings.enemyDataList[i];
+            if(!_enemyTable.ContainsKey(enemyData.enemyType))
             {
-                _enemyTable.Add(_enemyData.enemyType, _enemyData);
+                _enemyTable.Add(enemyData.enemyType, enemyData);
             }
         }
 
@@ -71,7 +71,7 @@ public class EnemyManager : MonoBehaviour
             // A horizontal pick spawns a wave of 3 enemies instead of one.
             for(int i = 0; i < 3; i++)
             {
-                bool right = Random.value > 0.5f ? true : false;
+                bool right = Random.value > 0.5f;
                 // An enemy moving right starts at 10% of the viewport width, and one moving left
                 // starts at 90%.
                 float vpX = right ? 0.1f : 0.9f;
@@ -252,10 +252,10 @@ public class EnemyManager : MonoBehaviour
     public GameObject CreateNewEnemyDeathParticle()
     {
         // New particles start inactive and become free again once they deactivate themselves.
-        GameObject existing = Instantiate(enemyDeathParticle.gameObject);
-        existing.SetActive(false);
-        _enemyDeathParticlePool.Add(existing);
-        return existing;
+        GameObject particle = Instantiate(enemyDeathParticle.gameObject);
+        particle.SetActive(false);
+        _enemyDeathParticlePool.Add(particle);
+        return particle;
     }
     
 }

@@ -189,18 +189,18 @@ public class GameOverPanel : UIPanel
         // first pick only records the index, and the second adds a newline before its own line and
         // ends the loop, so exactly two lines are shown.
         statsText.text = string.Empty;
-        int a = -1;
-        bool b = false;
-        while (!b)
+        int previousStat = -1;
+        bool pickedTwo = false;
+        while (!pickedTwo)
         {
             int randNum = UnityEngine.Random.Range(0, 6);
-            if (a == randNum) continue;
-            if (a >= 0)
+            if (previousStat == randNum) continue;
+            if (previousStat >= 0)
             {
                 statsText.text += "\n";
-                b = true;
+                pickedTwo = true;
             }
-            a = randNum;
+            previousStat = randNum;
             if (randNum == 0) statsText.text += "WALL BOUNCE: " + GameplayStatisticManager.instance.BounceCount;
             else if (randNum == 1) statsText.text += "ENEMIES KILLED: " + GameplayStatisticManager.instance.EnemeyKilled;
             else if (randNum == 2) statsText.text += "TAP COUNT: " + GameplayStatisticManager.instance.TapCount;

@@ -65,7 +65,7 @@ public class HomingEnemy : EnemyScript
     protected override void UpdateEnemy()
     {
         // Aim is recomputed every frame, which makes this enemy track the player continuously.
-        Vector3 _homingDir = (PlayerManager.instance.player.transform.position - transform.position).normalized;
+        Vector3 homingDir = (PlayerManager.instance.player.transform.position - transform.position).normalized;
         _deathTime -= Time.deltaTime;
 
         _speed += Time.deltaTime * accelerationSpeed;
@@ -75,7 +75,7 @@ public class HomingEnemy : EnemyScript
             _speed = maxSpeed;
         }
 
-        transform.position += _homingDir * Time.deltaTime * _speed;
+        transform.position += homingDir * Time.deltaTime * _speed;
 
         // This self-destruct path never calls KillEnemy, so the audio source is pooled here only
         // if RemoveEnemy does it.

@@ -62,9 +62,7 @@ public class PlanetManager : MonoBehaviour
       newObject.transform.SetParent(levelHolder);
       newObject.transform.localScale = Vector3.one * 0.35f;
 
-      PlanetScript tempPlanetScript = newObject.GetComponent<PlanetScript>();
-
-      return tempPlanetScript;
+      return newObject.GetComponent<PlanetScript>();
    }
 
    public Sprite GetRandomAsteroidSprite()

@@ -214,9 +214,9 @@ public class PowerUpManager : MonoBehaviour
             }
             else
             {
-                GameObject rockrObject = Instantiate(mPowerUpSettings.StraightProjectile_Prefab, PlayerManager.instance.player.transform.position, Quaternion.identity);
-                shatterRocks.Add(rockrObject.GetComponent<StraightProjectile>());
-                rockrObject.GetComponent<StraightProjectile>().SetUp(direction.normalized, speed, duration);
+                GameObject rockObject = Instantiate(mPowerUpSettings.StraightProjectile_Prefab, PlayerManager.instance.player.transform.position, Quaternion.identity);
+                shatterRocks.Add(rockObject.GetComponent<StraightProjectile>());
+                rockObject.GetComponent<StraightProjectile>().SetUp(direction.normalized, speed, duration);
             }
 
             randAngle += angleStep;

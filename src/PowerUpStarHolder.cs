@@ -104,7 +104,7 @@ public class PowerUpStarHolder : MonoBehaviour
         Transform trans = ps.transform;
 
         _storedCallback = callback;
-        Sequence _seq = DOTween.Sequence();
+        Sequence seq = DOTween.Sequence();
 
         // The whole trace is meant to take about one second; with 5 stars each leg lasts 0.2
         // seconds, and there are only 4 legs.
@@ -118,20 +118,19 @@ public class PowerUpStarHolder : MonoBehaviour
         {
             if (i < starRectList.Count - 1)
             {
-                var t = trans;
                 Vector3 vec = starRectList[i+1].transform.position;
-                _seq.Append(t.DOMove(vec, time).SetEase(Ease.Linear));
+                seq.Append(trans.DOMove(vec, time).SetEase(Ease.Linear));
             }
         }
 
         // This runs after every move has finished, and it switches the lines to the light-up color
         // at once.
-        _seq.AppendCallback(() =>
+        seq.AppendCallback(() =>
         {
             for(int i = 0; i < lineRendList.Count; i++)
             { 
                 Utility.SetStartAndEndColor(lineRendList[i], lightUpColor);
-                _seq.Join(lineRendList[i].DOColor(new Color2(startColor, startColor),
+                seq.Join(lineRendList[i].DOColor(new Color2(startColor, startColor),
                     new Color2(lightUpColor, lightUpColor), .25f));
             }
            
@@ -139,11 +138,11 @@ public class PowerUpStarHolder : MonoBehaviour
 
         // Each line fades back to startColor after a 0.2 second delay. The stars fade over the
         // same total time, fadeOutTimer + 0.2.
-        _seq.AppendCallback(() =>
+        seq.AppendCallback(() =>
         {
             for (int i = 0; i < lineRendList.Count; i++)
             {
-                _seq.Join(lineRendList[i].DOColor(new Color2(lightUpColor, lightUpColor),
+                seq.Join(lineRendList[i].DOColor(new Color2(lightUpColor, lightUpColor),
                     new Color2(startColor, startColor), fadeOutTimer).SetDelay(.2f).OnComplete(() => FadeOutCounter()));          
             }
 
