@@ -215,9 +215,7 @@ public class PlayerManager : MonoBehaviour, ISaveGameHandlers
 
 
       GameObject newFlavorText = Instantiate(flavorTextPrefab);
-      FlavorTextScript newScript = newFlavorText.GetComponent<FlavorTextScript>();
-
-      return newScript;
+      return newFlavorText.GetComponent<FlavorTextScript>();
    }
 
    public void PoolFlavorText(FlavorTextScript tScript)
